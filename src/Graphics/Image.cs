@@ -25,7 +25,7 @@ namespace nGame.Graphics
             // Builds a filled rectangle whose outer rings fade in from transparent, then hold the
             // border color, then blend toward the fill. Every pixel is tested against each ring,
             // so cost grows with area times ring count.
-            Texture2D texture = new Texture2D(graphicsDevice, width, height, 1, TextureUsage.None, SurfaceFormat.Color);
+            Texture2D texture = new Texture2D(graphicsDevice, width, height, false, SurfaceFormat.Color);
             int y = -1;
             int num2 = width * height;
             Color[] colorArray = new Color[num2];

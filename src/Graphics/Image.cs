@@ -275,9 +275,8 @@ namespace nGame.Graphics
                 }
                 else
                 {
-                    // Since equality is not caught, a value of exactly Count would index past the
-                    // end below.
-                    if (this.currentFrame > frames.Count)
+                    // Ends on the last frame once the position reaches Count, so the lookup below stays in range.
+                    if (this.currentFrame >= frames.Count)
                     {
                         this.currentFrame = frames.Count - 1;
                         this.isStarted = false;

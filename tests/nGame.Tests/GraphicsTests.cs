@@ -77,4 +77,23 @@ public class GraphicsTests
             Assert.False(animation.IsStarted);
         });
     }
+
+    [Fact]
+    public void UnloopedAnimationStopsOnItsLastFrame()
+    {
+        Gpu.Run(game =>
+        {
+            Animation animation = new Animation();
+            animation.Initialize();
+            animation.LoadGraphicsContent(null, Gpu.Texture(game.GraphicsDevice, 6, new Color[12]));
+            animation.Load(2, 2, 3, false, 1f);
+            for (int i = 0; i < 3; i++)
+            {
+                animation.Update(Gpu.Seconds(1));
+            }
+
+            Assert.Equal(2f, animation.currentFrame);
+            Assert.False(animation.IsStarted);
+        });
+    }
 }

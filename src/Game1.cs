@@ -36,9 +36,9 @@ namespace nGame
             KeyboardState keyboard = Keyboard.GetState();
             if (keyboard.IsKeyDown(Keys.Space) && this.previousKeyboard.IsKeyUp(Keys.Space) && this.handle.hasAction)
             {
-                // Map/Handle is a strip of square frames, as wide as its box.
-                int frames = this.handle.aabb.Width / this.handle.aabb.Height;
-                this.handle.ChangeStatus((this.handle.Status + 1) % frames);
+                // Map/Handle is a strip of square frames.
+                Texture2D strip = this.Content.Load<Texture2D>("Map/Handle");
+                this.handle.ChangeStatus((this.handle.Status + 1) % (strip.Width / strip.Height));
             }
             this.previousKeyboard = keyboard;
             this.handle.Update(gameTime);

@@ -46,10 +46,9 @@ namespace nGame.System
                     break;
             }
 
-            this.sizeX = graphicsImage.image.Width;
+            this.sizeX = (int)graphicsImage.Size.X;
             this.sizeY = graphicsImage.image.Height;
-            // Tile coordinates become pixels at 50 per tile; the box uses the whole texture width,
-            // not one frame.
+            // Tile coordinates become pixels at 50 per tile; the box is one frame, not the whole strip.
             this.aabb = new AABB((int)this.position.X * 50, (int)this.position.Y * 50, sizeX, sizeY);
         }
 

@@ -23,7 +23,7 @@ public class GameTests
             handle.LoadGraphicsContent(batch, game.Content);
             Assert.False(handle.passable);
             Assert.True(handle.hasAction);
-            Assert.Equal((50, 100, 150, 50), (handle.aabb.X, handle.aabb.Y, handle.aabb.Width, handle.aabb.Height));
+            Assert.Equal((50, 100, 50, 50), (handle.aabb.X, handle.aabb.Y, handle.aabb.Width, handle.aabb.Height));
             Assert.Equal(Math.PI / 2, handle.Shown.Rotation, 6);
 
             handle.ChangeStatus(2);

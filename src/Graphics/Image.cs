@@ -27,8 +27,8 @@ namespace nGame.Graphics
             // so cost grows with area times ring count.
             Texture2D texture = new Texture2D(graphicsDevice, width, height, false, SurfaceFormat.Color);
             int y = -1;
-            int num2 = width * height;
-            Color[] colorArray = new Color[num2];
+            int pixelCount = width * height;
+            Color[] colorArray = new Color[pixelCount];
             // One entry per ring, outermost first; index j is the ring j pixels in from the edge.
             // The three widths must not be negative.
             Color[] colorArray2 = new Color[(borderWidth + borderOuterTransitionWidth) + borderInnerTransitionWidth];
@@ -47,11 +47,11 @@ namespace nGame.Graphics
             {
                 // The +1 keeps the last inner ring short of the fill color; with 3 rings the
                 // weights toward the border are 0.75, 0.5, 0.25.
-                float num5 = 1f - (((float)((i - (borderWidth + borderOuterTransitionWidth)) + 1)) / ((float)(borderInnerTransitionWidth + 1)));
+                float amount = 1f - ((i - (borderWidth + borderOuterTransitionWidth)) + 1) / (float)(borderInnerTransitionWidth + 1);
                 // This constructor leaves alpha fully opaque, unlike the outer rings.
-                colorArray2[i] = new Color((byte)MathHelper.Lerp((float)color.R, (float)borderColor.R, num5), (byte)MathHelper.Lerp((float)color.G, (float)borderColor.G, num5), (byte)MathHelper.Lerp((float)color.B, (float)borderColor.B, num5));
+                colorArray2[i] = new Color((byte)MathHelper.Lerp(color.R, borderColor.R, amount), (byte)MathHelper.Lerp(color.G, borderColor.G, amount), (byte)MathHelper.Lerp(color.B, borderColor.B, amount));
             }
-            for (int i = 0; i < num2; i++)
+            for (int i = 0; i < pixelCount; i++)
             {
                 // The row counter starts at -1 so the first pixel of row 0 moves it to 0.
                 if ((i % width) == 0)
@@ -59,7 +59,7 @@ namespace nGame.Graphics
                     y++;
                 }
                 int x = i % width;
-                bool flag = false;
+                bool onRing = false;
                 // Rings are searched outermost first and the first hit wins, so a pixel keeps the
                 // outermost ring it lies on.
                 for (int j = 0; j < colorArray2.Length; j++)
@@ -67,13 +67,13 @@ namespace nGame.Graphics
                     if (InShell(x, y, width, height, j))
                     {
                         colorArray[i] = colorArray2[j];
-                        flag = true;
+                        onRing = true;
                         break;
                     }
                 }
                 // Pixels on no ring, including everything when all widths are zero, take the fill
                 // color.
-                if (!flag)
+                if (!onRing)
                 {
                     colorArray[i] = color;
                 }

@@ -179,26 +179,26 @@ namespace nGame.Graphics
             {
                 return new Rectangle(0, 0, (int)this.size.X, (int)this.size.Y);
             }
-            int num = 1;
-            int num2 = index;
-            int num3 = (int)this.size.X;
-            int num4 = (int)this.size.Y;
+            int column = 1;
+            int row = index;
+            int frameWidth = (int)this.size.X;
+            int frameHeight = (int)this.size.Y;
             // Frames per row and per column; partial frames at the right or bottom edge are never
             // counted.
-            int num5 = this.texture.Width / num3;
-            int num6 = this.texture.Height / num4;
-            while (num2 > num6)
+            int columns = this.texture.Width / frameWidth;
+            int rows = this.texture.Height / frameHeight;
+            while (row > rows)
             {
-                num++;
-                num2 -= num6;
+                column++;
+                row -= rows;
             }
             // Indices past the last frame clamp to the bottom-right frame.
-            if (index > (num6 * num5))
+            if (index > (rows * columns))
             {
-                num = num5;
-                num2 = num6;
+                column = columns;
+                row = rows;
             }
-            return new Rectangle((num - 1) * num3, (num2 - 1) * num4, num3, num4);
+            return new Rectangle((column - 1) * frameWidth, (row - 1) * frameHeight, frameWidth, frameHeight);
         }
     }
     

@@ -34,15 +34,15 @@ namespace nGame.System
 
                 case Direction.East:
                     // Quarter turns in radians, clockwise from North.
-                    this.graphicsImage.Rotation = 1.5707963705062866;
+                    this.graphicsImage.Rotation = MathHelper.PiOver2;
                     break;
 
                 case Direction.South:
-                    this.graphicsImage.Rotation = 3.1415927410125732;
+                    this.graphicsImage.Rotation = MathHelper.Pi;
                     break;
 
                 case Direction.West:
-                    this.graphicsImage.Rotation = 4.71238899230957;
+                    this.graphicsImage.Rotation = MathHelper.Pi + MathHelper.PiOver2;
                     break;
             }
 
